@@ -1,11 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds the desired frame cap; nothing in this class applies it.
+/// Applies the desired frame cap when it wakes.
 /// </summary>
 public class FpsLocker : MonoBehaviour
 {
     [Header("General settings")]
     [SerializeField]
     private int targetValue = 30;
+
+    void Awake()
+    {
+        Application.targetFrameRate = targetValue;
+    }
 }

@@ -6,6 +6,7 @@ using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using Dordevel.UserInterface;
 using Dordevel.Utility;
+using Dordevel;
 
 [RequireComponent(typeof(TargetFollower), typeof(Camera))]
 public class GameplayCameraController : MonoBehaviour
@@ -125,6 +126,7 @@ public class GameplayCameraController : MonoBehaviour
             StopCoroutine(switchingToGameplayCoroutine);
         }
 
+        currentSequence = DOTween.Sequence();
         currentSequence.Append(camera.DOFieldOfView(60, toGameplayTime));
 
         switchingToGameplayCoroutine = StartCoroutine(SwitchingToGameplayRoutine());

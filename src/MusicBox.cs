@@ -1,6 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 using Dordevel.UserInterface;
+using Dordevel;
 
 [RequireComponent(typeof(AudioSource))]
 public class MusicBox: MonoBehaviour

@@ -1,5 +1,6 @@
 using TMPro;
 using UnityEngine;
+using Dordevel;
 
 /// <summary>
 /// Shows the level progress rounded to a whole percent, e.g. 42.6 shows as "43%".

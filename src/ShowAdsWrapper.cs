@@ -1,5 +1,6 @@
 using UnityEngine;
 using SoltaVel;
+using Dordevel;
 
 public class ShowAdsWrapper : MonoBehaviour
 {

@@ -1,0 +1,6 @@
+public enum AnalyticsNetwork
+{
+    Amplitude,
+    Facebook,
+    Dordevel
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Declared only: AnalyticsFactory never creates one.
+/// </summary>
+public class DummyNetwork { }
