@@ -18,8 +18,6 @@ namespace UnityEngine
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-
-        public override string ToString() => string.Format("({0:F2}, {1:F2})", x, y);
     }
 
     public struct Vector3
@@ -258,8 +256,6 @@ namespace UnityEngine
             }
             return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
         }
-
-        public override string ToString() => string.Format("({0:F3}, {1:F3}, {2:F3}, {3:F3})", x, y, z, w);
     }
 
     public static class Mathf
@@ -293,8 +289,6 @@ namespace UnityEngine
 
         public static Color green => new Color(0, 1, 0);
         public static Color white => new Color(1, 1, 1);
-
-        public override string ToString() => string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
     }
 
     /// <summary>

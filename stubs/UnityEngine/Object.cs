@@ -80,8 +80,6 @@ namespace UnityEngine
             EngineLoop.Objects.Add(this);
         }
 
-        public GameObject() : this("New Game Object") { }
-
         public bool activeSelf => active;
 
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -197,8 +195,6 @@ namespace UnityEngine
                 else base.name = value;
             }
         }
-
-        public string tag => gameObject.tag;
 
         public bool CompareTag(string aTag) => gameObject.CompareTag(aTag);
 

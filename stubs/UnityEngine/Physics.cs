@@ -77,16 +77,16 @@ namespace UnityEngine
 
     public class Collision
     {
+        readonly Collider other;
+
         internal Collision(Collider other)
         {
-            collider = other;
+            this.other = other;
         }
 
-        public Collider collider { get; }
+        public GameObject gameObject => other.gameObject;
 
-        public GameObject gameObject => collider.gameObject;
-
-        public Transform transform => collider.transform;
+        public Transform transform => other.transform;
     }
 
     public struct RaycastHit
