@@ -38,7 +38,7 @@ namespace UnityEngine
         public static Vector3 back => new Vector3(0, 0, -1);
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
-        public float sqrMagnitude => x * x + y * y + z * z;
+        internal float sqrMagnitude => x * x + y * y + z * z;
 
         public Vector3 normalized
         {
@@ -64,12 +64,12 @@ namespace UnityEngine
 
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
-        public static Vector3 Cross(Vector3 a, Vector3 b) =>
+        internal static Vector3 Cross(Vector3 a, Vector3 b) =>
             new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
-        public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+        internal static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 
@@ -108,7 +108,7 @@ namespace UnityEngine
         public float z;
         public float w;
 
-        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+        internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
@@ -270,7 +270,7 @@ namespace UnityEngine
         public static int RoundToInt(float f) => (int)Math.Round(f);
         public static int Clamp(int value, int min, int max) => value < min ? min : (value > max ? max : value);
         public static float Clamp(float value, float min, float max) => value < min ? min : (value > max ? max : value);
-        public static float Clamp01(float value) => Clamp(value, 0f, 1f);
+        internal static float Clamp01(float value) => Clamp(value, 0f, 1f);
         internal static float Repeat(float t, float length)
         {
             float r = t - (float)Math.Floor(t / length) * length;
@@ -285,7 +285,7 @@ namespace UnityEngine
         public float b;
         public float a;
 
-        public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        internal Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
         public static Color green => new Color(0, 1, 0);
         public static Color white => new Color(1, 1, 1);
@@ -299,10 +299,10 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size;
 
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+        internal Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
 
-        public Vector3 min => center - size * 0.5f;
-        public Vector3 max => center + size * 0.5f;
+        internal Vector3 min => center - size * 0.5f;
+        internal Vector3 max => center + size * 0.5f;
 
         internal bool Intersects(Bounds other) =>
             min.x <= other.max.x && max.x >= other.min.x &&
