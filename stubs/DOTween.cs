@@ -22,32 +22,25 @@ namespace DG.Tweening
         /// <summary>
         /// Takes the start value when the step begins.
         /// </summary>
-        internal abstract void Begin();
+        internal Action Begin;
 
-        internal abstract void Apply(float progress);
+        internal Action<float> Apply;
     }
 
     public class Tweener : Tween
     {
-        Action begin;
-        Action<float> apply;
-
         internal static T Make<T, TValue>(T tweener, Func<TValue> getter, Action<TValue> setter, TValue endValue, float duration,
             Func<TValue, TValue, float, TValue> lerp) where T : Tweener
         {
             TValue startValue = default;
             tweener.duration = duration;
-            tweener.begin = () => startValue = getter();
-            tweener.apply = progress => setter(lerp(startValue, endValue, progress));
+            tweener.Begin = () => startValue = getter();
+            tweener.Apply = progress => setter(lerp(startValue, endValue, progress));
             return tweener;
         }
-
-        internal override void Begin() => begin();
-
-        internal override void Apply(float progress) => apply(progress);
     }
 
-    public sealed class Sequence : Tween
+    public sealed class Sequence
     {
         class Step
         {
@@ -60,10 +53,6 @@ namespace DG.Tweening
         float elapsed;
         float end;
         float lastStart;
-
-        internal override void Begin() { }
-
-        internal override void Apply(float progress) { }
 
         Sequence Add(float start, Tween tween)
         {

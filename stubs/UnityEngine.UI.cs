@@ -8,10 +8,7 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : UnityEvent { }
 
-        [System.NonSerialized]
-        private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick => m_OnClick;
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
 
     public class Text : MonoBehaviour

@@ -85,15 +85,12 @@ namespace UnityEngine
         /// </summary>
         public static T Load<T>(string path) where T : Object
         {
-            string folder = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? string.Empty);
-            string file = Directory.Exists(folder)
-                ? Directory.GetFiles(folder, Path.GetFileName(path) + ".*").FirstOrDefault()
-                : null;
+            string file = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources"), path + ".*").FirstOrDefault();
             if (file == null || typeof(T) != typeof(TextAsset))
             {
                 return null;
             }
-            return (T)(Object)new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
+            return (T)(Object)new TextAsset { name = path, text = File.ReadAllText(file) };
         }
     }
 }

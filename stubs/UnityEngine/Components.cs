@@ -99,7 +99,7 @@ namespace UnityEngine
         /// <summary>
         /// This renderer's own material.
         /// </summary>
-        public Material material => ownMaterial ?? (ownMaterial = new Material { name = name + " (Instance)" });
+        public Material material => ownMaterial ?? (ownMaterial = new Material());
     }
 
     public class MeshRenderer : Renderer { }

@@ -317,7 +317,6 @@ namespace UnityEngine
         /// <summary>
         /// The upper bound is excluded, as Unity's int Range does.
         /// </summary>
-        public static int Range(int minInclusive, int maxExclusive) =>
-            maxExclusive <= minInclusive ? minInclusive : generator.Next(minInclusive, maxExclusive);
+        public static int Range(int minInclusive, int maxExclusive) => generator.Next(minInclusive, maxExclusive);
     }
 }

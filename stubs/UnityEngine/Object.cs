@@ -29,22 +29,19 @@ namespace UnityEngine
 
         public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         /// <summary>
         /// A deep copy of the whole hierarchy, every component with its serialized fields; references
         /// inside the copied hierarchy point at the copies.
         /// </summary>
-        public static T Instantiate<T>(T original) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
             if (IsNull(original))
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
 
-            GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
-            GameObject copy = Cloner.Clone(source, out Dictionary<Object, Object> map);
-            return (T)map[original];
+            return Cloner.Clone(original);
         }
 
         public static void Destroy(Object obj) => EngineLoop.Destroy(obj);
@@ -143,18 +140,18 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
         /// <summary>
-        /// This object and its children, depth first; inactive objects are left out unless asked.
+        /// This object and its children, depth first; inactive objects are left out.
         /// </summary>
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
             var result = new List<T>();
-            Collect(transform, includeInactive, result);
+            Collect(transform, result);
             return result.ToArray();
         }
 
-        static void Collect<T>(Transform node, bool includeInactive, List<T> result)
+        static void Collect<T>(Transform node, List<T> result)
         {
-            if (!includeInactive && !node.gameObject.activeInHierarchy)
+            if (!node.gameObject.activeInHierarchy)
             {
                 return;
             }
@@ -162,7 +159,7 @@ namespace UnityEngine
             result.AddRange(node.gameObject.components.OfType<T>());
             foreach (Transform child in node.children.ToArray())
             {
-                Collect(child, includeInactive, result);
+                Collect(child, result);
             }
         }
 

@@ -64,9 +64,9 @@ namespace UnityEngine
             }
         }
 
-        internal static GameObject Clone(GameObject source, out Dictionary<Object, Object> map)
+        internal static GameObject Clone(GameObject source)
         {
-            map = new Dictionary<Object, Object>();
+            var map = new Dictionary<Object, Object>();
             GameObject copy = CopyHierarchy(source, null, map);
             copy.name = source.name + "(Clone)";
             foreach (KeyValuePair<Object, Object> pair in map.ToArray())
@@ -86,10 +86,6 @@ namespace UnityEngine
         {
             var copy = new GameObject(source.name) { tag = source.tag, active = parent != null && source.active };
             map[source] = copy;
-            if (source.transform is RectTransform)
-            {
-                copy.AddComponent<RectTransform>();
-            }
             map[source.transform] = copy.transform;
             copy.transform.SetParent(parent, false);
             copy.transform.localPosition = source.transform.localPosition;

@@ -76,7 +76,7 @@ namespace UnityEngine
             EngineLoop.ActiveChanged(gameObject, wasActive);
         }
 
-        public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
+        internal Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 
         public Vector3 InverseTransformPoint(Vector3 point)
         {

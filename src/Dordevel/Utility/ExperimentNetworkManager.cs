@@ -17,7 +17,7 @@ namespace Dordevel.Utility
         /// <summary>
         /// Empty when the url is empty or the request failed.
         /// </summary>
-        public string RequstResult { get; private set; } = string.Empty;
+        public string RequstResult { get; private set; }
 
         public void BeginLoading(Action onLoaded)
         {
