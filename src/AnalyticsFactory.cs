@@ -15,19 +15,26 @@ public class AnalyticsFactory : MonoBehaviour
         switch (network)
         {
             case AnalyticsNetwork.Amplitude:
-                // Wrappers are made with new instead of AddComponent, so they are not attached to
-                // any GameObject.
-                return instanceAmplitudeAnalytics ?? (instanceAmplitudeAnalytics = new AmplitudeAnalytics());
+                // Each wrapper is added to a GameObject of its own that survives scene loads; a
+                // component made with new would count as null.
+                return instanceAmplitudeAnalytics ?? (instanceAmplitudeAnalytics = CreateWrapper<AmplitudeAnalytics>());
 
             case AnalyticsNetwork.Facebook:
-                return instanceFacebookAnalytics ?? (instanceFacebookAnalytics = new FacebookAnalytics());
+                return instanceFacebookAnalytics ?? (instanceFacebookAnalytics = CreateWrapper<FacebookAnalytics>());
 
             case AnalyticsNetwork.Dordevel:
-                return instanceDordevelAnalytics ?? (instanceDordevelAnalytics = new DordevelAnalytics());
+                return instanceDordevelAnalytics ?? (instanceDordevelAnalytics = CreateWrapper<DordevelAnalytics>());
             default:
                 // Networks that are not handled here return null, so callers must check.
                 return GetDummy();
         }
+    }
+
+    private static T CreateWrapper<T>() where T : AbstractAnalytics
+    {
+        var wrapperObject = new GameObject(typeof(T).Name);
+        DontDestroyOnLoad(wrapperObject);
+        return wrapperObject.AddComponent<T>();
     }
 
     public static AbstractAnalytics GetDummy()

@@ -89,6 +89,11 @@ public class GameplayCameraController : MonoBehaviour
             currentSequence.Kill();
         }
 
+        if (switchingToGameplayCoroutine != null)
+        {
+            StopCoroutine(switchingToGameplayCoroutine);
+        }
+
         // Parenting to the player during the move means the tween works in player-local space and
         // keeps up with a moving player.
         transform.SetParent(playerTransform);

@@ -112,8 +112,8 @@ public class HungarCamera : MonoBehaviour, IDragHandler, IPointerDownHandler, IP
 
     private void Start()
     {
-        // Measured once, from world positions. CollisionCheck divides by it, so the pivot and the
-        // camera must not start at the same point.
+        // Measured from world positions, then again from the base offset on each CollisionCheck,
+        // which divides by it, so the pivot and the camera must not start at the same point.
         cameraDistance = (cameraRotateTransform.position - cameraPositionTransform.position).magnitude;
         cameraBasePosition = cameraPositionTransform.localPosition;
         instantiate = this;
@@ -221,6 +221,9 @@ public class HungarCamera : MonoBehaviour, IDragHandler, IPointerDownHandler, IP
     private void CheckAngle()
     {
         var eulerAngles = cameraRotateTransform.localEulerAngles;
+        // Euler angles read 0..360, so a pitch of -10 reads 350 and is turned back into -10.
+        if (eulerAngles.x > 180)
+            eulerAngles.x -= 360;
         if (eulerAngles.x < minAngleX)
         {
             eulerAngles.x = minAngleX;
@@ -235,7 +238,8 @@ public class HungarCamera : MonoBehaviour, IDragHandler, IPointerDownHandler, IP
 
     private void CollisionCheck()
     {
-        
+        // A preset move changes the base offset, so the distance follows it.
+        cameraDistance = cameraBasePosition.magnitude;
         // Sphere cast from the pivot toward the camera. On a hit, the base offset is scaled to the
         // hit distance (at least minDistance), less half the radius. Example: distance 10, hit at
         // 4, cameraSize .2 gives scale 0.39.

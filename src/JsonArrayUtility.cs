@@ -22,7 +22,7 @@ public static class JsonArrayUtility
 
             result = wrapper.Items;
         }
-        catch (System.ArgumentOutOfRangeException exception)
+        catch (System.ArgumentException exception)
         {
             Debug.LogErrorFormat("Unity Garririx: JsonArrayUtility can't parse next message: {0}\nError message: {1}", json,
                 exception);

@@ -49,7 +49,7 @@ public class MusicBox: MonoBehaviour
 
     public void SetMusicEnabled(bool isEnabled)
     {
-        if (audioSource == null || audioSource.isPlaying)
+        if (audioSource == null || audioSource.isPlaying == isEnabled)
             return;
 
         if (isEnabled)
@@ -79,15 +79,18 @@ public class MusicBox: MonoBehaviour
 
     private void BeginEnablingCoroutine(AudioClip targetClip)
     {
-        // Asking for the clip that is already set does nothing, so repeated menu events don't
-        // restart the song.
-        if (audioSource.clip == targetClip)
+        // Asking for the clip that is already set and fully up does nothing, so repeated menu
+        // events don't restart the song; a clip that was faded out fades in again.
+        if (audioSource.clip == targetClip && audioSource.volume >= 1)
             return;
 
-        if (mainSequence == null)
+        // A sequence takes no steps once it has played or been killed, so each change gets a new one.
+        if (mainSequence != null)
         {
-            mainSequence = DOTween.Sequence();
+            mainSequence.Kill();
         }
+
+        mainSequence = DOTween.Sequence();
 
         if (audioSource.isPlaying)
         {
@@ -118,6 +121,7 @@ public class MusicBox: MonoBehaviour
         }
 
         mainSequence.Kill(false);
+        mainSequence = DOTween.Sequence();
         mainSequence.Append(audioSource.DOFade(0.0f, 2.0f));
     }
 }

@@ -5,7 +5,7 @@ using Dordevel;
 /// <summary>
 /// Shows the level progress rounded to a whole percent, e.g. 42.6 shows as "43%".
 /// </summary>
-[RequireComponent(typeof(TextMesh))]
+[RequireComponent(typeof(TextMeshPro))]
 public class ProgressDisplay : MonoBehaviour
 {
     private TextMeshPro textMesh;

@@ -172,6 +172,9 @@ public class TrackManager : MonoBehaviour
             currentPosition = aConjunctionsList[x].transform.position;
         }
 
+        pathList.AddRange(conjunctionsList);
+        pathList.AddRange(straightLinesList);
+
         if (finishTransform == null)
             return;
 
@@ -207,10 +210,6 @@ public class TrackManager : MonoBehaviour
         finishTransform.transform.position = lastInstance.transform.position;
         finishTransform.transform.rotation = lastInstance.transform.rotation;
 
-        // pathList gets the new segments only when a finish transform is set, because the early
-        // return above skips this step.
-        pathList.AddRange(conjunctionsList);
-        pathList.AddRange(straightLinesList);
         conjunctionsList.Clear();
         straightLinesList.Clear();
     }

@@ -1,7 +1,7 @@
 // Stand-in for DOTween (DG.Tweening): sequences of linear tweens over game time, advanced once a frame
 // by the engine loop. Append plays steps one after another, Join and Insert alongside; OnStart fires
-// as a step begins, OnComplete as it ends; Kill drops what is queued, and a step appended afterwards
-// plays from then on.
+// as a step begins, OnComplete as it ends. A sequence takes steps only until it starts playing, on the
+// next frame; once killed, or done with its steps, it is dead and ignores any step added to it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,7 +35,7 @@ namespace DG.Tweening
             TValue startValue = default;
             tweener.duration = duration;
             tweener.Begin = () => startValue = getter();
-            tweener.Apply = progress => setter(lerp(startValue, endValue, progress));
+            tweener.Apply = progress => setter(progress >= 1f ? endValue : lerp(startValue, endValue, progress));
             return tweener;
         }
     }
@@ -53,17 +53,22 @@ namespace DG.Tweening
         float elapsed;
         float end;
         float lastStart;
+        bool locked;
 
         Sequence Add(float start, Tween tween)
         {
+            if (locked)
+            {
+                return this;
+            }
+
             steps.Add(new Step { start = start, tween = tween });
             lastStart = start;
             end = Math.Max(end, start + tween.duration);
-            DOTween.Register(this);
             return this;
         }
 
-        public Sequence Append(Tween tween) => Add(Math.Max(end, elapsed), tween);
+        public Sequence Append(Tween tween) => Add(end, tween);
 
         public Sequence Join(Tween tween) => Add(lastStart, tween);
 
@@ -73,9 +78,8 @@ namespace DG.Tweening
 
         public void Kill(bool complete = false)
         {
+            locked = true;
             steps.Clear();
-            end = elapsed;
-            lastStart = elapsed;
         }
 
         /// <summary>
@@ -83,6 +87,7 @@ namespace DG.Tweening
         /// </summary>
         internal bool Tick(float deltaTime)
         {
+            locked = true;
             elapsed += deltaTime;
             foreach (Step step in steps.ToArray())
             {
@@ -117,18 +122,15 @@ namespace DG.Tweening
     {
         static readonly List<Sequence> playing = new List<Sequence>();
 
-        public static Sequence Sequence() => new Sequence();
+        public static Sequence Sequence()
+        {
+            var sequence = new Sequence();
+            playing.Add(sequence);
+            return sequence;
+        }
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) =>
             Tweener.Make(new TweenerCore<Vector3, Vector3, VectorOptions>(), () => getter(), v => setter(v), endValue, duration, Vector3.LerpUnclamped);
-
-        internal static void Register(Sequence sequence)
-        {
-            if (!playing.Contains(sequence))
-            {
-                playing.Add(sequence);
-            }
-        }
 
         internal static void Tick(float deltaTime)
         {

@@ -9,22 +9,29 @@ using Xunit;
 
 public class FlowTests
 {
-    // Jobs 4, 10 and 12: play, crash into the first corner's barrier, the result, back to the menu.
+    // Jobs 4, 10 and 12: play, crash into the first corner's barrier, the result, back to the menu;
+    // in a scene loaded a second time, so the first one's scripts must no longer answer.
     [Fact]
     public void PlayCrashAndContinue()
     {
         using var game = new TestGame();
         game.Start();
+        game.Start();
         var state = Singleton<GameState>.Instance;
+        var music = TestGame.Get<AudioSource>("Music");
+        EngineLoop.RunSeconds(3.5f);
+        Assert.Equal(1f, music.volume);
 
         TestGame.Click("Play");
         Assert.True(state.IsGameCyrcleInProcess);
         Assert.True(TestGame.Find("Gameplay").activeSelf);
-        Assert.Contains("Amplitude.logEvent: level_started {sessionNumber: 2}", game.Log);
+        Assert.Contains("Amplitude.logEvent: level_started {sessionNumber: 3}", game.Log);
         Assert.True(TestGame.Get<Camera>("GameplayCamera").enabled);
         Assert.Equal(GameScene.DefaultBeats.Length, EngineLoop.Objects.Count(o => o.activeInHierarchy && o.GetComponent<StarCollectible>() != null));
+        EngineLoop.RunSeconds(1);
+        Assert.InRange(music.volume, 0.1f, 0.9f);
 
-        EngineLoop.RunSeconds(3);
+        EngineLoop.RunSeconds(2);
         Assert.False(state.IsGameCyrcleInProcess);
         Assert.False(state.IsPlayerWon);
         Assert.True(TestGame.Find("Result").activeSelf);
@@ -36,14 +43,18 @@ public class FlowTests
         Assert.Contains("\"gameoverCount\":1", PlayerPrefs.GetString("UserProperty"));
 
         TestGame.Click("Continue");
-        EngineLoop.RunSeconds(1.5f);
+        EngineLoop.RunSeconds(3.5f);
+        Assert.Equal("menu-theme", music.clip.name);
+        Assert.Equal(1f, music.volume);
+        TestGame.Get<MusicBox>("Music").SetMusicEnabled(false);
+        Assert.False(music.isPlaying);
         Assert.True(TestGame.Find("MainMenu").activeSelf);
         Assert.Equal(Vector3.zero, TestGame.Find("Player").transform.position);
         Assert.True(TestGame.Get<Camera>("MenuCamera").enabled);
         Assert.False(TestGame.Get<Camera>("GameplayCamera").enabled);
     }
 
-    // Job 11: a tap at each beat keeps the car on the track up to the finish.
+    // Job 11: a tap at each beat keeps the car on the track up to the finish; the music fades out.
     [Fact]
     public void TapsOnTheBeatWin()
     {
@@ -53,6 +64,8 @@ public class FlowTests
         TestGame.PlayOnBeat(9);
 
         Assert.Contains("SUCCESS!", game.Log);
+        Assert.Equal("track-theme", TestGame.Get<AudioSource>("Music").clip.name);
+        Assert.InRange(TestGame.Get<AudioSource>("Music").volume, 0.1f, 0.9f);
         Assert.True(Singleton<GameState>.Instance.IsPlayerWon);
         Assert.True(TestGame.Find("Result").activeSelf);
         var ground = EngineLoop.Objects.Select(o => o.GetComponent<MeshRenderer>()).First(r => r != null && r.name == "Mesh" && r.gameObject.activeInHierarchy);

@@ -43,7 +43,7 @@ public class GameplayTests
         Assert.Equal(1, state.StarsCollected);
         Assert.Equal(1, state.SegmentsPassed);
         Assert.Equal(6, state.TotalGameScore);
-        var star = EngineLoop.Objects.Single(o => o.GetComponent<StarCollectible>() != null && o.transform.parent == TestGame.Find("Collectibles").transform);
+        var star = EngineLoop.Objects.Single(o => o.GetComponent<MeshRenderer>()?.enabled == false && o.transform.parent == TestGame.Find("Collectibles").transform);
         Assert.False(star.activeSelf);
         var sparkles = EngineLoop.Objects.Single(o => o.name == "Sparkles(Clone)" && o.activeSelf);
         Assert.Equal(30f, sparkles.transform.position.x, 0.01f);
@@ -78,7 +78,8 @@ public class GameplayTests
         Assert.All(zones.Except(shown), z => Assert.Empty(z.GetComponent<Animator>().triggers));
     }
 
-    // Job 16: the REPLACE checkpoint sets the follower's offset, the ADD one adds to it.
+    // Job 16: the REPLACE checkpoint sets the follower's offset, the ADD one adds to it; the camera
+    // then settles at the offset from the car.
     [Fact]
     public void CheckpointsSetAndAddCameraOffsets()
     {
@@ -93,6 +94,11 @@ public class GameplayTests
         EngineLoop.RunSeconds(0.3f);
         Assert.Equal(new Vector3(0, 3, 0), TestGame.Field(follower, "additionalOffsetValue"));
         Assert.Equal(new Vector3(5, 0, 0), TestGame.Field(TestGame.Get<TargetFollowerRotation>("GameplayCamera"), "additionalOffsetValue"));
+
+        EngineLoop.RunSeconds(9);
+        Vector3 goal = TestGame.Find("Player").transform.position + follower.MainPositionOffset;
+        Assert.Equal(goal.x, follower.transform.position.x, 0.5f);
+        Assert.Equal(goal.z, follower.transform.position.z, 0.5f);
     }
 
     // Job 17: once respawnAfterCount tiles are passed, the first passed tile moves past the last one.
@@ -110,7 +116,8 @@ public class GameplayTests
         Assert.Equal(10f - 20, tiles[1].transform.position.z, 0.01f);
     }
 
-    // Job 18: a drag turns the pivot, the pitch stays within its clamp, geometry pulls the camera in.
+    // Job 18: a drag turns the pivot, the pitch stays within its clamp either way, geometry pulls the
+    // camera in.
     [Fact]
     public void DragTurnsTheMenuCamera()
     {
@@ -121,7 +128,6 @@ public class GameplayTests
         var position = TestGame.Find("MenuCameraPosition").transform;
         EngineLoop.RunSeconds(1.5f);
         float yaw = pivot.localEulerAngles.y;
-        float distance = position.localPosition.magnitude;
 
         drag.OnPointerDown(new PointerEventData());
         drag.OnDrag(new PointerEventData { delta = new Vector2(100000, 0) });
@@ -130,7 +136,16 @@ public class GameplayTests
         drag.OnPointerUp(new PointerEventData());
         Assert.InRange(pivot.localEulerAngles.y - yaw, 5f, 20f);
         Assert.Equal(20f, pivot.localEulerAngles.x, 0.01f);
+        drag.OnDrag(new PointerEventData { delta = new Vector2(0, 216000) });
+        drag.OnDrag(new PointerEventData { delta = new Vector2(0, 108000) });
+        Assert.Equal(350f, pivot.localEulerAngles.x, 0.01f);
 
+        // A preset nearer than the first view: the pull-in measures from it.
+        var center = ((HungarCamera.CameraPositionParams[])TestGame.Field(drag, "positions"))[0];
+        center.CameraPosition = new Vector3(0, 3, 7);
+        drag.MovePosition(HungarCamera.CameraPositionType.Center);
+        EngineLoop.RunSeconds(1.5f);
+        float distance = center.CameraPosition.magnitude;
         var wall = new GameObject("Wall");
         wall.AddComponent<BoxCollider>().size = new Vector3(30, 30, 1);
         wall.transform.position = pivot.TransformPoint(position.localPosition * 0.5f);

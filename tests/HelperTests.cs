@@ -20,6 +20,7 @@ public class HelperTests
         Assert.Equal(3, read[0].StarsEarned);
         Assert.Empty(JsonArrayUtility.FromJson<LevelProgress>(""));
         Assert.Empty(JsonArrayUtility.FromJson<LevelProgress>("{}"));
+        Assert.Empty(JsonArrayUtility.FromJson<LevelProgress>("{\"Items\":["));
     }
 
     [Fact]

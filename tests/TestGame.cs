@@ -28,19 +28,11 @@ public class TestGame : IDisposable
     public string Log => log.ToString();
 
     /// <summary>
-    /// Unloads the last scene; the game's static events are cleared as a new process would have them,
-    /// since CollectibleSpawner never unsubscribes.
+    /// Unloads the last scene, as loading this one would.
     /// </summary>
     public void Start(string experimentsUrl = "", float[] beats = null)
     {
         EngineLoop.UnloadAll();
-        foreach (FieldInfo field in typeof(GameState).Assembly.GetTypes()
-            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            .Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsLiteral && !f.IsInitOnly))
-        {
-            field.SetValue(null, null);
-        }
-
         GameScene.Build(experimentsUrl);
         GameScene.LayTrack(120, beats ?? GameScene.DefaultBeats);
         EngineLoop.RunFrames(1);

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Dordevel;
 using UnityEngine;
 using Xunit;
@@ -26,6 +27,14 @@ public class TrackAndSettingsTests
         Assert.Equal(new Vector3(-20, 0.1f, -100), TestGame.Find("Finish").transform.position);
         Assert.Equal(segments[6].transform.position, TestGame.Find("Finish").transform.position);
         Assert.Equal(new[] { 1.5f, 2f, 2.5f }, track.TimeSpikes);
+
+        // Without a finish the segments still count, and a rebuild removes the old ones (the finish
+        // object stays).
+        typeof(TrackManager).GetField("finishTransform", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(track, null);
+        track.Init(new[] { 1.5f, 2f }, 120);
+        track.Init(new[] { 1.5f, 2f }, 120);
+        Assert.Equal(4, track.SegmentsCount);
+        Assert.Equal(4 + 1, track.GetComponentsInChildren<PathSegment>().Length);
     }
 
     // Job 3: the sound switch sets the listener's volume and is loaded back.

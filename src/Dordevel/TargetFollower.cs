@@ -45,8 +45,8 @@ namespace Dordevel
         private bool fastTransformEnabled = true;
 
         /// <summary>
-        /// Beyond this world distance the follower skips smoothing and jumps in one step when
-        /// fastTransformEnabled is set.
+        /// Beyond this world distance from its place at the offset the follower skips smoothing and
+        /// jumps in one step when fastTransformEnabled is set.
         /// </summary>
         [SerializeField]
         private float maxDistance = 20;
@@ -142,7 +142,7 @@ namespace Dordevel
 
         private bool IsTooFar()
         {
-            return Vector3.Distance(transform.position, targetToFollow.position) > maxDistance;
+            return Vector3.Distance(transform.position, targetToFollow.position + PositionOffset) > maxDistance;
         }
 
         private void Move()
@@ -161,7 +161,7 @@ namespace Dordevel
                 {
                     // Moves a fraction of deltaTime * speedMovement toward the goal each call. At
                     // 60 fps with speed 3 that is about 5% of the remaining gap.
-                    newPosition = Vector3.Slerp(transform.position, newPosition, Time.deltaTime * speedMovement);
+                    newPosition = Vector3.Lerp(transform.position, newPosition, Time.deltaTime * speedMovement);
                 }
             }
 

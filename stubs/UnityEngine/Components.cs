@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's built-in components that only hold state here (no renderer, no audio
 // device): Camera, Light, AudioSource, AudioClip, AudioListener, Animator, ParticleSystem, the
-// renderers and their Material, TextMesh, and UnityEvent for the UI's buttons.
+// renderers and their Material, and UnityEvent for the UI's buttons.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -105,14 +105,6 @@ namespace UnityEngine
     public class MeshRenderer : Renderer { }
 
     public class TrailRenderer : Renderer { }
-
-    public class TextMesh : Component
-    {
-        [SerializeField]
-        private string m_Text = string.Empty;
-
-        public string text { get => m_Text; set => m_Text = value; }
-    }
 
     public class AsyncOperation
     {

@@ -74,31 +74,6 @@ namespace UnityEngine
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 
         internal static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
-
-        /// <summary>
-        /// Turns the direction of a toward b and interpolates the length, as Unity's Slerp does.
-        /// </summary>
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float ma = a.magnitude, mb = b.magnitude;
-            if (ma < 1E-05f || mb < 1E-05f)
-            {
-                return LerpUnclamped(a, b, t);
-            }
-
-            Vector3 na = a / ma, nb = b / mb;
-            float dot = Mathf.Clamp(Dot(na, nb), -1f, 1f);
-            Vector3 ortho = nb - na * dot;
-            if (ortho.sqrMagnitude < 1E-10f)
-            {
-                return LerpUnclamped(a, b, t);
-            }
-
-            float theta = (float)Math.Acos(dot) * t;
-            Vector3 direction = na * (float)Math.Cos(theta) + ortho.normalized * (float)Math.Sin(theta);
-            return direction * (ma + (mb - ma) * t);
-        }
     }
 
     public struct Quaternion

@@ -18,10 +18,11 @@ namespace UnityEngine
             set => objectName = value;
         }
 
-        static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
+        static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed || (o is Component c && ReferenceEquals(c.gameObject, null));
 
         /// <summary>
-        /// A destroyed object equals null, as in Unity.
+        /// A destroyed object equals null, as in Unity, and so does a component made with new, which
+        /// belongs to no GameObject.
         /// </summary>
         public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
@@ -48,7 +49,10 @@ namespace UnityEngine
 
         public static void DestroyImmediate(Object obj) => EngineLoop.Destroy(obj);
 
-        public static void DontDestroyOnLoad(Object target) { }
+        /// <summary>
+        /// A root object kept this way outlives EngineLoop.UnloadAll, as it outlives a scene load.
+        /// </summary>
+        public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).keptOnLoad = true;
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
@@ -63,6 +67,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
+        internal bool keptOnLoad;
 
         public string tag = "Untagged";
 

@@ -1,6 +1,7 @@
 // Stand-in for Unity's serializer: which fields are serialized (public or [SerializeField], not
 // [NonSerialized]), the defaults it leaves in them, Instantiate's deep copy, and JsonUtility on
-// Newtonsoft.Json with those rules (fields only; an engine object is written as its name).
+// Newtonsoft.Json with those rules (fields only; an engine object is written as its name; malformed
+// JSON throws an ArgumentException).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -216,9 +217,17 @@ namespace UnityEngine
                 return default;
             }
 
-            using (var reader = new JsonTextReader(new System.IO.StringReader(json)))
+            try
             {
-                return serializer.Deserialize<T>(reader);
+                using (var reader = new JsonTextReader(new System.IO.StringReader(json)))
+                {
+                    return serializer.Deserialize<T>(reader);
+                }
+            }
+            catch (JsonException exception)
+            {
+                // Unity reports malformed JSON as an ArgumentException.
+                throw new ArgumentException("JSON parse error: " + exception.Message, exception);
             }
         }
     }

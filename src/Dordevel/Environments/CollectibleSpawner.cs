@@ -24,9 +24,14 @@ namespace Dordevel.Environments
         void Awake()
         {
             TryToSpawn();
-            // Subscribes to a static event in Awake and never unsubscribes, so the handler stays
-            // attached for as long as the event exists.
+            // Subscribes to a static event in Awake and unsubscribes in OnDestroy, so a destroyed
+            // spawner no longer handles restarts.
             GameState.RestartGameProccessEvent += GameState_RestartGameProccessEvent;
+        }
+
+        void OnDestroy()
+        {
+            GameState.RestartGameProccessEvent -= GameState_RestartGameProccessEvent;
         }
 
         private void GameState_RestartGameProccessEvent(object aSender)

@@ -44,6 +44,11 @@ namespace Dordevel.Environments
             MainUiController.OnShowMainMenuEvent += MainUiController_OnShowMainMenuEvent;
         }
 
+        private void OnDisable()
+        {
+            MainUiController.OnShowMainMenuEvent -= MainUiController_OnShowMainMenuEvent;
+        }
+
         private void MainUiController_OnShowMainMenuEvent(object aSender)
         {
             Init();
@@ -140,6 +145,8 @@ namespace Dordevel.Environments
             {
                 DestroyImmediate(segment.gameObject);
             }
+
+            replaceQueue?.Clear();
 
             if (environmentsList == null)
             {

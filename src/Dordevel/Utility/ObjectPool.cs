@@ -22,16 +22,15 @@ namespace Dordevel.Utility
         private List<GameObject> poolList;
 
         /// <summary>
-        /// Awake builds the pool first and only then falls back to this object's transform as the
-        /// container.
+        /// Awake falls back to this object's transform as the container before it builds the pool.
         /// </summary>
         void Awake()
         {
-            Init();
             if (containerTransform == null)
             {
                 containerTransform = transform;
             }
+            Init();
         }
 
         /// <summary>
