@@ -112,9 +112,8 @@ public class HungarCamera : MonoBehaviour, IDragHandler, IPointerDownHandler, IP
 
     private void Start()
     {
-        // Measured from world positions, then again from the base offset on each CollisionCheck,
-        // which divides by it, so the pivot and the camera must not start at the same point.
-        cameraDistance = (cameraRotateTransform.position - cameraPositionTransform.position).magnitude;
+        // CollisionCheck measures the distance from this base offset and divides by it, so the pivot
+        // and the camera must not start at the same point.
         cameraBasePosition = cameraPositionTransform.localPosition;
         instantiate = this;
         dragged = false;

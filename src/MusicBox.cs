@@ -115,12 +115,11 @@ public class MusicBox: MonoBehaviour
 
     private void BeginDisablingCoroutine()
     {
-        if (mainSequence == null)
+        if (mainSequence != null)
         {
-            mainSequence = DOTween.Sequence();
+            mainSequence.Kill(false);
         }
 
-        mainSequence.Kill(false);
         mainSequence = DOTween.Sequence();
         mainSequence.Append(audioSource.DOFade(0.0f, 2.0f));
     }

@@ -64,8 +64,9 @@ public class FlowTests
         TestGame.PlayOnBeat(9);
 
         Assert.Contains("SUCCESS!", game.Log);
-        Assert.Equal("track-theme", TestGame.Get<AudioSource>("Music").clip.name);
-        Assert.InRange(TestGame.Get<AudioSource>("Music").volume, 0.1f, 0.9f);
+        var music = TestGame.Get<AudioSource>("Music");
+        Assert.Equal("track-theme", music.clip.name);
+        Assert.InRange(music.volume, 0.1f, 0.9f);
         Assert.True(Singleton<GameState>.Instance.IsPlayerWon);
         Assert.True(TestGame.Find("Result").activeSelf);
         var ground = EngineLoop.Objects.Select(o => o.GetComponent<MeshRenderer>()).First(r => r != null && r.name == "Mesh" && r.gameObject.activeInHierarchy);
