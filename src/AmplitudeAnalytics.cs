@@ -48,35 +48,34 @@ public class AmplitudeAnalytics : AbstractAnalytics
         SendEvent("Session_Start", dict);
     }
 
-    public override void SendEvent(string p1/*eventName*/)
+    public override void SendEvent(string eventName)
     {
-        Amplitude.Instance.logEvent(p1);
+        Amplitude.Instance.logEvent(eventName);
     }
 
-    public override void SendEvent(string p1/*eventName*/, Dictionary<string, object> properties)
+    public override void SendEvent(string eventName, Dictionary<string, object> properties)
     {
-        Amplitude.Instance.logEvent(p1, properties);
+        Amplitude.Instance.logEvent(eventName, properties);
     }
 
-    public override void SendEvent(string p1, string p2)
+    public override void SendEvent(string eventName, string parameter1)
     {
-        // Positional values go under fixed keys numbered from "parameter 1", and p1 is the event
-        // name.
-        Amplitude.Instance.logEvent(p1, new Dictionary<string, object> { { "parameter 1", p2 } });
+        // Positional values go under fixed keys numbered from "parameter 1".
+        Amplitude.Instance.logEvent(eventName, new Dictionary<string, object> { { "parameter 1", parameter1 } });
     }
 
-    public override void SendEvent(string p1, string p2, string p3)
+    public override void SendEvent(string eventName, string parameter1, string parameter2)
     {
-        Amplitude.Instance.logEvent(p1, new Dictionary<string, object> { { "parameter 1", p2 }, { "parameter 2", p3 } });
+        Amplitude.Instance.logEvent(eventName, new Dictionary<string, object> { { "parameter 1", parameter1 }, { "parameter 2", parameter2 } });
     }
 
-    public override void SendEvent(string p1, string p2, string p3, string p4)
+    public override void SendEvent(string eventName, string parameter1, string parameter2, string parameter3)
     {
-        Amplitude.Instance.logEvent(p1, new Dictionary<string, object> { { "parameter 1", p2 }, { "parameter 2", p3 }, { "parameter 3", p4 } });
+        Amplitude.Instance.logEvent(eventName, new Dictionary<string, object> { { "parameter 1", parameter1 }, { "parameter 2", parameter2 }, { "parameter 3", parameter3 } });
     }
 
-    public override void SendEvent(string p1, string p2, string p3, string p4, string p5)
+    public override void SendEvent(string eventName, string parameter1, string parameter2, string parameter3, string parameter4)
     {
-        Amplitude.Instance.logEvent(p1, new Dictionary<string, object> { { "parameter 1", p2 }, { "parameter 2", p3 }, { "parameter 3", p4 }, { "parameter 4", p5 } });
+        Amplitude.Instance.logEvent(eventName, new Dictionary<string, object> { { "parameter 1", parameter1 }, { "parameter 2", parameter2 }, { "parameter 3", parameter3 }, { "parameter 4", parameter4 } });
     }
 }

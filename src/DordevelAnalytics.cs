@@ -32,12 +32,12 @@ public class DordevelAnalytics : AbstractAnalytics
 
     }
 
-    public override void SendEvent(string p1/*eventName*/)
+    public override void SendEvent(string eventName)
     {
-        _dordevelAdsObject.SendEvent(p1);
+        _dordevelAdsObject.SendEvent(eventName);
     }
 
-    public override void SendEvent(string p1/*eventName*/, Dictionary<string, object> properties)
+    public override void SendEvent(string eventName, Dictionary<string, object> properties)
     {
         // Turns the dictionary into a single string such as "a: 1; b: x; " and sends it as one
         // value; a null value becomes empty text.
@@ -54,26 +54,26 @@ public class DordevelAnalytics : AbstractAnalytics
             }
         }
 
-        SendEvent(p1, parameters);
+        SendEvent(eventName, parameters);
     }
 
-    public override void SendEvent(string p1, string p2)
+    public override void SendEvent(string eventName, string parameter1)
     {
-        _dordevelAdsObject.SendEvent(p1, p2);
+        _dordevelAdsObject.SendEvent(eventName, parameter1);
     }
 
-    public override void SendEvent(string p1, string p2, string p3)
+    public override void SendEvent(string eventName, string parameter1, string parameter2)
     {
-        _dordevelAdsObject.SendEvent(p1, p2, p3);
+        _dordevelAdsObject.SendEvent(eventName, parameter1, parameter2);
     }
 
-    public override void SendEvent(string p1, string p2, string p3, string p4)
+    public override void SendEvent(string eventName, string parameter1, string parameter2, string parameter3)
     {
-        _dordevelAdsObject.SendEvent(p1, p2, p3, p4);
+        _dordevelAdsObject.SendEvent(eventName, parameter1, parameter2, parameter3);
     }
 
-    public override void SendEvent(string p1, string p2, string p3, string p4, string p5)
+    public override void SendEvent(string eventName, string parameter1, string parameter2, string parameter3, string parameter4)
     {
-        _dordevelAdsObject.SendEvent(p1, p2, p3, p4, p5);
+        _dordevelAdsObject.SendEvent(eventName, parameter1, parameter2, parameter3, parameter4);
     }
 }

@@ -40,37 +40,37 @@ public class FacebookAnalytics : AbstractAnalytics
 
     }
 
-    public override void SendEvent(string p1/*eventName*/)
+    public override void SendEvent(string eventName)
     {
         // Value sum 0, so only the count and the parameters mean anything.
-        FB.LogAppEvent(p1, 0f, null);
+        FB.LogAppEvent(eventName, 0f, null);
     }
 
-    public override void SendEvent(string p1/*eventName*/, Dictionary<string, object> properties)
+    public override void SendEvent(string eventName, Dictionary<string, object> properties)
     {
-        FB.LogAppEvent(p1, 0f, properties);
+        FB.LogAppEvent(eventName, 0f, properties);
     }
 
-    public override void SendEvent(string p1, string p2)
+    public override void SendEvent(string eventName, string parameter1)
     {
         // This wrapper uses the "value" keys, which differ from the Amplitude keys, so the same
         // call lands under different property names per service.
-        FB.LogAppEvent(p1, 0f, new Dictionary<string, object> { { "value", p2 } });
+        FB.LogAppEvent(eventName, 0f, new Dictionary<string, object> { { "value", parameter1 } });
     }
 
-    public override void SendEvent(string p1, string p2, string p3)
+    public override void SendEvent(string eventName, string parameter1, string parameter2)
     {
-        FB.LogAppEvent(p1, 0f, new Dictionary<string, object> { { "value", p2 }, { "value 2", p3 } });
+        FB.LogAppEvent(eventName, 0f, new Dictionary<string, object> { { "value", parameter1 }, { "value 2", parameter2 } });
     }
 
-    public override void SendEvent(string p1, string p2, string p3, string p4)
+    public override void SendEvent(string eventName, string parameter1, string parameter2, string parameter3)
     {
-        FB.LogAppEvent(p1, 0f, new Dictionary<string, object> { { "value", p2 }, { "value 2", p3 }, { "value 3", p4 } });
+        FB.LogAppEvent(eventName, 0f, new Dictionary<string, object> { { "value", parameter1 }, { "value 2", parameter2 }, { "value 3", parameter3 } });
     }
 
-    public override void SendEvent(string p1, string p2, string p3, string p4, string p5)
+    public override void SendEvent(string eventName, string parameter1, string parameter2, string parameter3, string parameter4)
     {
-        FB.LogAppEvent(p1, 0f, new Dictionary<string, object> { { "value", p2 }, { "value 2", p3 }, { "value 3", p4 }, { "value 4", p5 } });
+        FB.LogAppEvent(eventName, 0f, new Dictionary<string, object> { { "value", parameter1 }, { "value 2", parameter2 }, { "value 3", parameter3 }, { "value 4", parameter4 } });
     }
 
     /// <summary>
