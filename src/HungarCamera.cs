@@ -84,7 +84,7 @@ public class HungarCamera : MonoBehaviour, IDragHandler, IPointerDownHandler, IP
     
     private Sequence movePositionSequence;
 
-    private static HungarCamera instantiate;
+    private static HungarCamera instance;
 
     private CameraPositionParams currentCameraPositionParams;
     
@@ -115,7 +115,7 @@ public class HungarCamera : MonoBehaviour, IDragHandler, IPointerDownHandler, IP
         // CollisionCheck measures the distance from this base offset and divides by it, so the pivot
         // and the camera must not start at the same point.
         cameraBasePosition = cameraPositionTransform.localPosition;
-        instantiate = this;
+        instance = this;
         dragged = false;
         
         // Update reads currentCameraPositionParams, which only MovePosition sets, so positions
@@ -152,13 +152,13 @@ public class HungarCamera : MonoBehaviour, IDragHandler, IPointerDownHandler, IP
             // Yaw relaxes toward rotateSpeed in its current direction rather than to zero, so an
             // idle camera keeps turning. Mathf.Sign(0) is 1, so from rest it turns positive.
             rotateVelocitySign = Mathf.Sign(rotateVelocity.y);
-            float betta = (rotateVelocity.y - rotateSpeed * rotateVelocitySign);
-            if (Mathf.Abs(betta) > acceleration)
+            float speedDifference = (rotateVelocity.y - rotateSpeed * rotateVelocitySign);
+            if (Mathf.Abs(speedDifference) > acceleration)
             {
-                // Example: y velocity 4, rotateSpeed 2 gives betta 2 and buff 4, so it loses 0.04
-                // per frame.
-                accelerationBuff = Mathf.Max(1, Mathf.Min(10, betta * betta));
-                rotateVelocity.y -= acceleration * accelerationBuff * Mathf.Sign(betta);
+                // Example: y velocity 4, rotateSpeed 2 gives speedDifference 2 and buff 4, so it
+                // loses 0.04 per frame.
+                accelerationBuff = Mathf.Max(1, Mathf.Min(10, speedDifference * speedDifference));
+                rotateVelocity.y -= acceleration * accelerationBuff * Mathf.Sign(speedDifference);
             }
             else
             {
@@ -275,11 +275,11 @@ public class HungarCamera : MonoBehaviour, IDragHandler, IPointerDownHandler, IP
     /// </summary>
     public static void MovePositionStatic(CameraPositionType positionType)
     {
-        if(instantiate == null)
+        if(instance == null)
         {
             return;
         }
-        instantiate.MovePosition(positionType);
+        instance.MovePosition(positionType);
     }
     
     public void MovePosition(CameraPositionType positionType)
@@ -315,6 +315,6 @@ public class HungarCamera : MonoBehaviour, IDragHandler, IPointerDownHandler, IP
 
     private void OnDestroy()
     {
-        instantiate = null;
+        instance = null;
     }
 }
