@@ -112,13 +112,13 @@ public class AdsManager : AbstractAdsManager
     private void initDordevelAds()
     {
         var plugin = GameObject.FindObjectOfType<DordevelPlugin>();
-        var player = plugin != null ? plugin.gameObject : null;
-        if (player != null)
+        var pluginObject = plugin != null ? plugin.gameObject : null;
+        if (pluginObject != null)
         {
-            _dordevelAds = player.GetComponent<DordevelAds>();
+            _dordevelAds = pluginObject.GetComponent<DordevelAds>();
             if (_dordevelAds == null)
             {
-                _dordevelAds = player.AddComponent<DordevelAds>();
+                _dordevelAds = pluginObject.AddComponent<DordevelAds>();
             }
         }
     }
