@@ -53,7 +53,7 @@ public class TrackManager : MonoBehaviour
     /// <summary>
     /// Converts the tempo to beats per second, e.g. 120 BPM gives 2.
     /// </summary>
-    private float BeatPerSeconds { get { return ((float)trackBpm) / 60.0f; } }
+    private float BeatPerSeconds { get { return trackBpm / 60.0f; } }
 
     private void Awake()
     {
