@@ -7,7 +7,7 @@ using Xunit;
 
 public class AnalyticsAdsTests
 {
-    // Job 15: each event reaches each network under its own keys; user properties reach Amplitude.
+    // Each event reaches each network under its own keys; user properties reach Amplitude.
     [Fact]
     public void EventsReachEveryNetwork()
     {
@@ -26,7 +26,7 @@ public class AnalyticsAdsTests
         Assert.Contains("Amplitude.setUserProperty: gameover_count = 1", game.Log);
     }
 
-    // Job 15: Amplitude is opted out while personalized ads may not be shown.
+    // Amplitude is opted out while personalized ads may not be shown.
     [Fact]
     public void AmplitudeOptOutFollowsConsent()
     {
@@ -47,7 +47,7 @@ public class AnalyticsAdsTests
         Assert.Contains("Amplitude.logEvent: shown_event", game.Log);
     }
 
-    // Job 13: an interstitial after its random count of game overs, reported to Amplitude only.
+    // An interstitial after its random count of game overs, reported to Amplitude only.
     [Fact]
     public void InterstitialAfterSomeGameOvers()
     {
@@ -71,7 +71,7 @@ public class AnalyticsAdsTests
         Assert.DoesNotContain("DordevelAds.SendEvent: showing_ads", game.Log);
     }
 
-    // Job 13: no second interstitial within the minimal delay; disabled until SetValues.
+    // No second interstitial within the minimal delay; disabled until SetValues.
     [Fact]
     public void InterstitialKeepsItsDelayAndCanBeDisabled()
     {
@@ -97,7 +97,7 @@ public class AnalyticsAdsTests
         Assert.Equal(2, Shown());
     }
 
-    // Job 14: a loaded rewarded video is shown, then completed and closed.
+    // A loaded rewarded video is shown, then completed and closed.
     [Fact]
     public void RewardedVideoCallsBothCallbacks()
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 public class FlowTests
 {
-    // Jobs 4, 10 and 12: play, crash into the first corner's barrier, the result, back to the menu;
+    // Play, crash into the first corner's barrier, the result, back to the menu;
     // in a scene loaded a second time, so the first one's scripts must no longer answer.
     [Fact]
     public void PlayCrashAndContinue()
@@ -54,7 +54,7 @@ public class FlowTests
         Assert.False(TestGame.Get<Camera>("GameplayCamera").enabled);
     }
 
-    // Job 11: a tap at each beat keeps the car on the track up to the finish; the music fades out.
+    // A tap at each beat keeps the car on the track up to the finish; the music fades out.
     [Fact]
     public void TapsOnTheBeatWin()
     {
@@ -73,7 +73,7 @@ public class FlowTests
         Assert.NotEqual(Vector2.zero, ground.material.mainTextureOffset);
     }
 
-    // Job 2: next and previous wrap round, one car shown, the choice saved and restored.
+    // Next and previous wrap round, one car shown, the choice saved and restored.
     [Fact]
     public void CarChoiceWrapsAndIsRestored()
     {
@@ -94,7 +94,7 @@ public class FlowTests
         Assert.Equal("YellowCar", Shown());
     }
 
-    // Job 1: an experiment is picked and applied; a second start with the same version keeps it.
+    // An experiment is picked and applied; a second start with the same version keeps it.
     [Fact]
     public void ExperimentIsFetchedOnceAndApplied()
     {
@@ -120,7 +120,7 @@ public class FlowTests
         Assert.Equal(2, PlayerProfile.Instance.UserProperties.SessionNumber);
     }
 
-    // Job 1: an empty url or a failed request takes the default settings' name.
+    // An empty url or a failed request takes the default settings' name.
     [Theory]
     [InlineData("")]
     [InlineData("file:///nowhere/experiments.json")]
@@ -134,7 +134,7 @@ public class FlowTests
         Assert.Contains("Amplitude.logEvent: session_start", game.Log);
     }
 
-    // Job 20: the frame cap and the frame rate text in its colour.
+    // The frame cap and the frame rate text in its colour.
     [Fact]
     public void FrameRateIsCappedAndShown()
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 public class GameplayTests
 {
-    // Job 5: taps switch the heading only after the first segment, with the turn sound.
+    // Taps switch the heading only after the first segment, with the turn sound.
     [Fact]
     public void TapsSteerOnlyAfterTheFirstSegment()
     {
@@ -30,7 +30,7 @@ public class GameplayTests
         Assert.True(TestGame.Get<AudioSource>("TurnSound").isPlaying);
     }
 
-    // Jobs 7 and 8: a star scores 5 and a passed segment 1; the star goes into the collectibles pool,
+    // A star scores 5 and a passed segment 1; the star goes into the collectibles pool,
     // its effect comes from the effects pool and goes back when done; the progress is shown.
     [Fact]
     public void StarsAndSegmentsScore()
@@ -61,7 +61,7 @@ public class GameplayTests
         Assert.Equal(TestGame.Find("StarEffects").transform, sparkles.transform.parent);
     }
 
-    // Job 9: a tap while the car is inside a tap zone shows that zone and plays its animation.
+    // A tap while the car is inside a tap zone shows that zone and plays its animation.
     [Fact]
     public void TapZoneShowsOnlyTheZoneTheCarIsIn()
     {
@@ -78,7 +78,7 @@ public class GameplayTests
         Assert.All(zones.Except(shown), z => Assert.Empty(z.GetComponent<Animator>().triggers));
     }
 
-    // Job 16: the REPLACE checkpoint sets the follower's offset, the ADD one adds to it; the camera
+    // The REPLACE checkpoint sets the follower's offset, the ADD one adds to it; the camera
     // then settles at the offset from the car.
     [Fact]
     public void CheckpointsSetAndAddCameraOffsets()
@@ -101,7 +101,7 @@ public class GameplayTests
         Assert.Equal(goal.z, follower.transform.position.z, 0.5f);
     }
 
-    // Job 17: once respawnAfterCount tiles are passed, the first passed tile moves past the last one.
+    // Once respawnAfterCount tiles are passed, the first passed tile moves past the last one.
     [Fact]
     public void PassedGroundTilesMoveToTheFarEnd()
     {
@@ -116,7 +116,7 @@ public class GameplayTests
         Assert.Equal(10f - 20, tiles[1].transform.position.z, 0.01f);
     }
 
-    // Job 18: a drag turns the pivot, the pitch stays within its clamp either way, geometry pulls the
+    // A drag turns the pivot, the pitch stays within its clamp either way, geometry pulls the
     // camera in.
     [Fact]
     public void DragTurnsTheMenuCamera()
@@ -153,7 +153,7 @@ public class GameplayTests
         Assert.InRange(position.localPosition.magnitude, 2f, distance * 0.6f);
     }
 
-    // Job 19: the link button opens its URL; with none it only logs an error.
+    // The link button opens its URL; with none it only logs an error.
     [Fact]
     public void LinkButtonOpensItsUrl()
     {

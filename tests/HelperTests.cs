@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 21: each helper computes what its doc comment says.
+// Each helper computes what its doc comment says.
 public class HelperTests
 {
     [Fact]

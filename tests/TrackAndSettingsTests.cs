@@ -6,7 +6,7 @@ using Xunit;
 
 public class TrackAndSettingsTests
 {
-    // Job 6: one corner a beat along the zig-zag, straights between them, the finish straight ahead.
+    // One corner a beat along the zig-zag, straights between them, the finish straight ahead.
     [Fact]
     public void TrackIsLaidFromBeatTimes()
     {
@@ -37,7 +37,7 @@ public class TrackAndSettingsTests
         Assert.Equal(4 + 1, track.GetComponentsInChildren<PathSegment>().Length);
     }
 
-    // Job 3: the sound switch sets the listener's volume and is loaded back.
+    // The sound switch sets the listener's volume and is loaded back.
     [Fact]
     public void SoundSettingIsAppliedAndSaved()
     {
