@@ -16,7 +16,7 @@ namespace UnityEngine.UI
         [SerializeField]
         private string m_Text = string.Empty;
         [SerializeField]
-        private Color m_Color = Color.white;
+        private Color m_Color = new Color(1, 1, 1);
 
         public string text { get => m_Text; set => m_Text = value; }
 

@@ -19,8 +19,6 @@ namespace UnityEngine
         /// </summary>
         public static int targetFrameRate { get; set; } = -1;
 
-        public static string persistentDataPath => Directory.GetCurrentDirectory();
-
         public static void OpenURL(string url)
         {
             Debug.Log("Application.OpenURL: " + url);
@@ -41,7 +39,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Kept in PlayerPrefs.json under Application.persistentDataPath, so a second start sees what
+    /// Kept in PlayerPrefs.json in the working folder, so a second start sees what
     /// the first one saved.
     /// </summary>
     public static class PlayerPrefs
@@ -49,7 +47,7 @@ namespace UnityEngine
         static Dictionary<string, string> values;
         static string loadedFrom;
 
-        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+        static string FilePath => Path.Combine(Directory.GetCurrentDirectory(), "PlayerPrefs.json");
 
         static Dictionary<string, string> Values
         {

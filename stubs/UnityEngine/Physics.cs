@@ -43,11 +43,7 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         [SerializeField]
-        private Vector3 m_Center;
-        [SerializeField]
         private Vector3 m_Size = Vector3.one;
-
-        public Vector3 center { get => m_Center; set => m_Center = value; }
 
         public Vector3 size { get => m_Size; set => m_Size = value; }
 
@@ -63,9 +59,9 @@ namespace UnityEngine
                 for (int corner = 0; corner < 8; corner++)
                 {
                     var local = new Vector3(
-                        m_Center.x + m_Size.x * ((corner & 1) == 0 ? -0.5f : 0.5f),
-                        m_Center.y + m_Size.y * ((corner & 2) == 0 ? -0.5f : 0.5f),
-                        m_Center.z + m_Size.z * ((corner & 4) == 0 ? -0.5f : 0.5f));
+                        m_Size.x * ((corner & 1) == 0 ? -0.5f : 0.5f),
+                        m_Size.y * ((corner & 2) == 0 ? -0.5f : 0.5f),
+                        m_Size.z * ((corner & 4) == 0 ? -0.5f : 0.5f));
                     Vector3 world = transform.TransformPoint(local);
                     min = new Vector3(Math.Min(min.x, world.x), Math.Min(min.y, world.y), Math.Min(min.z, world.z));
                     max = new Vector3(Math.Max(max.x, world.x), Math.Max(max.y, world.y), Math.Max(max.z, world.z));
